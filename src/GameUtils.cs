@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/**
+* Utils class for Game
+*/ 
+public class GameUtils {
+
+	#region SongNameValidator
+	public static string getFormattedTimeFromSecond(double second) {
+		System.TimeSpan ts = System.TimeSpan.FromSeconds(second);
+
+		string displayStr = string.Empty;
+
+		string strMinutes = string.Format("{0:D2}",  ts.Minutes);
+		string strSeconds = string.Format("{0:D2}",  ts.Seconds);	
+		string strMillSecond = string.Format("{0:D2}",  ts.Milliseconds);	
+
+		if (ts.Minutes > 0) {
+			displayStr = strMinutes + ":" + strSeconds + ":" + strMillSecond.Substring(0, 2);
+		}
+		else if (ts.Seconds > 0) {
+			displayStr = strSeconds + ":" + strMillSecond.Substring(0, 2);
+		}
+
+		return displayStr;
+	}
+	#endregion
+}
