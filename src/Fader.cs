@@ -67,7 +67,7 @@ public class Fader : MonoBehaviour {
 	}
 
 	//FadeAndLoad Screen with or w/o loading screen
-	public void FadeAndLoad(string _levelLoad, bool _useLoadingScreen) {
+	public void FadeAndLoad(string _levelLoad, bool _useLoadingScreen = false) {
 		this.gameObject.SetActive(true);
 
 		if(_useLoadingScreen) {

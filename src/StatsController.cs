@@ -222,15 +222,15 @@ public class StatsController : MonoBehaviour {
 
         if (currLevelInfo.IsLevelCompletedInTime)
         {
-            int completeTime = currLevelInfo.TimeTakenToComplete;
-            int requireTime = currLevelInfo.TimeRequiredToComplete;
+            float completeTime = currLevelInfo.TimeTakenToComplete;
+            float requireTime = currLevelInfo.TimeRequiredToComplete;
             resultData.levelData[1].timeTaken.text = GameUtils.getFormattedTimeFromSecond(completeTime);
             resultData.levelData[1].timeRequired.text = GameUtils.getFormattedTimeFromSecond(requireTime);
         }
         else
         {
-            int completeTime = currLevelInfo.TimeTakenToComplete;
-            int requireTime = currLevelInfo.TimeRequiredToComplete;
+            float completeTime = currLevelInfo.TimeTakenToComplete;
+            float requireTime = currLevelInfo.TimeRequiredToComplete;
             resultData.levelData[1].timeTaken.text = GameUtils.getFormattedTimeFromSecond(completeTime);
             resultData.levelData[1].timeRequired.text = GameUtils.getFormattedTimeFromSecond(requireTime);
         }

@@ -1,0 +1,4 @@
+public static class Assets
+{
+	public static void Create() { }
+}

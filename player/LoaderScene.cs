@@ -1,0 +1,4 @@
+public static class LoaderScene
+{
+	public static void Register() { }
+}

@@ -1,0 +1,4 @@
+public static class MenuScenes
+{
+	public static void Register() { }
+}
