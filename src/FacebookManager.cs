@@ -57,6 +57,7 @@ public class FacebookManager : MonoBehaviour
 	//Callback for Init Function
 	private void InitCallback ()
 	{
+		FB.GetAppLink(DealWithApplink);
 		if (FB.IsLoggedIn) {
 			Debug.Log ("FB Logged In");
 			if(bInitLater) {

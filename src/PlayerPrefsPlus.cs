@@ -203,6 +203,14 @@ public class PlayerPrefsPlus : MonoBehaviour
 			{
 				SetString(((EKeys)i).ToString(),"true");
 			}
+			else if(i==(int)EKeys.KEY_SHOW_ADS || i==(int)EKeys.KEY_SHOW_TUTORIAL)
+			{
+				SetString(((EKeys)i).ToString(),"true");
+			}
+			else if(i==(int)EKeys.KEY_REFERRAL_CODE)
+			{
+				SetString(((EKeys)i).ToString(),string.Empty);
+			}
 			else
 			{
 				SetString(((EKeys)i).ToString(),"0");
