@@ -99,12 +99,12 @@ public static class Commands
 				Touch(x, TouchPhase.Ended);
 				break;
 			case "select":
-				GameObject go = Host.Hierarchy().FirstOrDefault(g => g.name == arg && g.activeInHierarchy);
-				if (go == null || EventSystem.current == null)
+				Transform target = Find<Transform>(arg);
+				if (target == null || EventSystem.current == null)
 					Say("cannot select " + arg);
 				else
 				{
-					EventSystem.current.SetSelectedGameObject(go);
+					EventSystem.current.SetSelectedGameObject(target.gameObject);
 					Say("selected " + arg);
 					Host.Step(Frame);
 				}

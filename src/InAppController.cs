@@ -149,7 +149,7 @@ public class InAppController : MonoBehaviour {
             Debug.Log("Obj is NULL");
         }
 
-        RestoreBtn.SetActive(false);
+        RestoreBtn.SetActive(true);
 
         if (OkBtn == null)
         {

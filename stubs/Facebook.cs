@@ -42,6 +42,8 @@ namespace Facebook.Unity
 		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
 
+		internal static void Reset() { IsInitialized = IsLoggedIn = false; }
+
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)
 		{
 			Debug.Log("[Facebook] Init");

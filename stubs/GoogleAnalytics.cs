@@ -3,6 +3,11 @@ using UnityEngine;
 
 public class GoogleAnalyticsV4 : MonoBehaviour
 {
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
 	public void LogScreen(string title)
 	{
 		Debug.Log("[GA] screen " + title);

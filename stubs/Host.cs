@@ -48,9 +48,11 @@ namespace UnityEngine
 			Engine.invokes.Clear();
 			Engine.coroutines.Clear();
 			Engine.destroyQueue.Clear();
+			Engine.later.Clear();
 			Animator.live.Clear();
 			Collider.Clear();
 			DG.Tweening.TweenRunner.Clear();
+			Facebook.Unity.FB.Reset();
 			UnityEngine.EventSystems.EventSystem.current = null;
 			sceneOrder.Clear();
 			scenes.Clear();
@@ -189,9 +191,11 @@ namespace UnityEngine
 			Engine.Send("Update", true);
 			Engine.RunInvokes();
 			Engine.RunCoroutines();
+			Engine.RunLater();
 			DG.Tweening.TweenRunner.Tick(Time.deltaTime, dt);
 			Animator.Tick();
 			Engine.Send("LateUpdate", true);
+			UnityEngine.UI.GridLayoutGroup.LayoutAll();
 			Input.keysDown.Clear();
 			Input.touchList.Clear();
 			Engine.RunDestroys();

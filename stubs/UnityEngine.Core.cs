@@ -393,6 +393,19 @@ namespace UnityEngine
 		internal static List<InvokeEntry> invokes = new List<InvokeEntry>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static int building;
+		internal static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+
+		// Runs an action after some unscaled time, as an outside service answers a request.
+		internal static void After(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>(Time.unscaledTime + seconds, action)); }
+
+		internal static void RunLater()
+		{
+			foreach (KeyValuePair<float, Action> p in later.Where(x => x.Key <= Time.unscaledTime).ToList())
+			{
+				later.Remove(p);
+				p.Value();
+			}
+		}
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static void Register(GameObject go)

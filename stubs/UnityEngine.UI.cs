@@ -107,10 +107,22 @@ namespace UnityEngine.UI
 		public RectTransform content;
 	}
 
+	// Lays its active children out in a row, a cell and a space apart, once a frame as Unity's layout does.
 	public class GridLayoutGroup : MonoBehaviour
 	{
 		public Vector2 spacing;
 		public Vector2 cellSize;
+
+		internal static void LayoutAll()
+		{
+			foreach (GridLayoutGroup g in FindObjectsOfType<GridLayoutGroup>())
+			{
+				int i = 0;
+				foreach (Transform c in g.transform)
+					if (c.gameObject.activeSelf)
+						c.localPosition = new Vector3(i++ * (g.cellSize.x + g.spacing.x), 0f, 0f);
+			}
+		}
 	}
 }
 

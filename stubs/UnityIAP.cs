@@ -192,7 +192,7 @@ namespace UnityEngine.Purchasing
 		public void RestoreTransactions(Action<bool> callback)
 		{
 			Debug.Log("[IAP] Restore: nothing to restore");
-			callback(true);
+			Engine.After(1f, () => callback(true));
 		}
 	}
 }

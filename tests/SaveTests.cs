@@ -34,4 +34,60 @@ public class SaveTests : GameTest
 		Assert.False(prefs.GetBool("missing"));
 		Assert.Null(prefs.GetObject("missing"));
 	}
+
+	static bool LevelLocked(int level) { return LevelManager.Instance.GetLevelInfo(level).IsLocked; }
+
+	[Fact]
+	public void FirstLaunchResetsANewPlayerAndOnlyBumpsAnOldPlayersVersion()
+	{
+		Start();
+		Do("wait 0.5");
+		LevelManager levels = LevelManager.Instance;
+		Assert.False(levels.GetWorldInfo(0).IsLocked);
+		Assert.True(levels.GetWorldInfo(1).IsLocked && levels.GetWorldInfo(2).IsLocked);
+		Assert.False(levels.GetCarInfo(0).IsLocked);
+		Assert.True(levels.GetCarInfo(1).IsLocked && levels.GetCarInfo(9).IsLocked);
+		Assert.False(LevelLocked(0));
+		Assert.True(LevelLocked(1) && LevelLocked(14));
+		Assert.Equal(1112, PlayerPrefsPlus.Instance.GetInt(EKeys.KEY_VERSION.ToString()));
+
+		levels.GetLevelInfo(1).IsLocked = false;
+		PlayerPrefsPlus.Instance.SetInt(EKeys.KEY_TOTAL_GEMS.ToString(), 7);
+		PlayerPrefsPlus.Instance.SetInt(EKeys.KEY_VERSION.ToString(), 1000);
+		Start();
+		Do("wait 0.5");
+		Assert.Equal(1112, PlayerPrefsPlus.Instance.GetInt(EKeys.KEY_VERSION.ToString()));
+		Assert.Equal(7, PlayerPrefsPlus.Instance.GetInt(EKeys.KEY_TOTAL_GEMS.ToString()));
+		Assert.False(LevelLocked(1));
+		Assert.True(LevelLocked(2));
+		NoErrors();
+	}
+
+	[Fact]
+	public void UnlockNextLevelStaysInTheWorldWhileTheNextIsNotAvailable()
+	{
+		Start();
+		Do("wait 0.5");
+		LevelManager levels = LevelManager.Instance;
+		levels.SelectedLevelId = 3;
+		levels.UnlockNextLevel();
+		Assert.Equal(0, levels.NextWorldId);
+		Assert.Equal(4, levels.NextLevelId);
+		Assert.False(LevelLocked(4));
+
+		levels.SelectedLevelId = 14;
+		levels.UnlockNextLevel();
+		Assert.Equal(0, levels.NextWorldId);
+		Assert.Equal(14, levels.NextLevelId);
+		Assert.True(levels.GetWorldInfo(1).IsLocked);
+
+		levels.GetWorldInfo(1).IsAvailable = true;
+		PlayerPrefsPlus.Instance.SetInt(EKeys.KEY_TOTAL_STARS.ToString(), levels.GetWorldInfo(1).starsToUnlock);
+		levels.UnlockNextLevel();
+		Assert.Equal(1, levels.NextWorldId);
+		Assert.Equal(0, levels.NextLevelId);
+		Assert.False(levels.GetWorldInfo(1).IsLocked);
+		Assert.False(LevelLocked(15));
+		NoErrors();
+	}
 }
