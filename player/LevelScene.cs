@@ -39,9 +39,18 @@ public static class LevelScene
 		Build.Set(vehicle, "animatorRef", Build.Animator(car));
 		Build.Trigger(car, new Vector3(2f, 1f, 4f));
 		Build.Obj("Body", car.transform);
-		Build.Trigger(Build.Obj("SensorLeft", car.transform), new Vector3(0.4f, 1f, 1f)).gameObject.AddComponent<SensorLeftTrigger>().transform.localPosition = new Vector3(-1.2f, 0f, 0f);
-		Build.Trigger(Build.Obj("SensorRight", car.transform), new Vector3(0.4f, 1f, 1f)).gameObject.AddComponent<SensorRightTrigger>().transform.localPosition = new Vector3(1.2f, 0f, 0f);
+		Sensor<SensorLeftTrigger>("SensorLeft", car, -1.2f);
+		Sensor<SensorRightTrigger>("SensorRight", car, 1.2f);
 		return car;
+	}
+
+	// A side sensor: touching a barrier, it pushes the car back onto the road.
+	static void Sensor<T>(string name, GameObject car, float x) where T : Component
+	{
+		GameObject sensor = Build.Obj(name, car.transform);
+		sensor.transform.localPosition = new Vector3(x, 0f, 0f);
+		sensor.AddComponent<T>();
+		Build.Trigger(sensor, new Vector3(0.4f, 1f, 1f));
 	}
 
 	static GameObject Place(string name, Transform parent, string tag, float x, float z, Vector3 size)
@@ -150,7 +159,7 @@ public static class LevelScene
 		GameObject pickups = Build.Obj("Pickups", road);
 		Place("Fuel", pickups.transform, "Fuel", 0f, 30f, Vector3.one);
 		Place("Gem", pickups.transform, "Gem", 0f, 45f, Vector3.one);
-		Place("Star", pickups.transform, "Star", 6f, 75f, Vector3.one);
+		Place("Star", pickups.transform, "Star", 3f, 75f, Vector3.one);
 		pickups.SetActive(false);
 		Build.Set(Build.Obj("ActiveObjects").AddComponent<ActiveObjects>(), "obj", new[] { pickups });
 
