@@ -135,7 +135,9 @@ public class MenuTests : GameTest
 		string shared = Do("net on", "tap ButtonInvite");
 		Assert.Contains("[Application] OpenURL https://wa.me/?text=", shared);
 		Assert.Contains("code%20" + Key(EKeys.KEY_REFERRAL_CODE) + "%20", shared);
-		Assert.Contains("Success on Invite", Do("tap ButtonFacebookInvite"));
+		string invited = Do("tap ButtonFacebookInvite");
+		Assert.Contains("[Facebook] AppInvite https://fb.me/app-link", invited);
+		Assert.Contains("Success on Invite", invited);
 		Assert.Contains("Success on SharewithUsers", Do("tap ButtonFacebookRequest"));
 		NoErrors();
 	}
