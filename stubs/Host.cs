@@ -79,7 +79,7 @@ namespace UnityEngine
 			sceneOrder.Add(name);
 			scenes[name] = build;
 		}
-		public static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
+		static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
 
 		public static void RegisterPrefab(string name, Func<GameObject> build) { prefabBuilders[name] = build; }
 
@@ -172,7 +172,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 		public static void AddTouch(Vector2 position, TouchPhase phase)
 		{
-			nextTouches.Add(new Touch { position = position, phase = phase, tapCount = 1 });
+			nextTouches.Add(new Touch { position = position, phase = phase });
 		}
 
 		public static void Step(float dt)

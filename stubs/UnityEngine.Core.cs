@@ -11,8 +11,6 @@ namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	public class Object
 	{
@@ -22,7 +20,6 @@ namespace UnityEngine
 		[NonSerialized] internal int id = ++nextId;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -47,7 +44,6 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original, position, rotation);
 		}
 		public static void Destroy(Object obj) { if (obj) Engine.destroyQueue.Add(obj); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj is Component ? ((Component)obj).gameObject : obj as GameObject;
@@ -118,21 +114,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { return components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return Engine.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = tr; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null)
-					return c;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
@@ -166,9 +147,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
@@ -204,7 +182,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { Engine.invokes.RemoveAll(e => e.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(e => e.owner == (object)this && e.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(e => e.owner == (object)this && e.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -224,9 +201,6 @@ namespace UnityEngine
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			return StartCoroutine((IEnumerator)m.Invoke(this, null));
 		}
-		public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; Engine.coroutines.Remove(c); } }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -257,8 +231,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public class Transform : Component, IEnumerable
@@ -284,8 +256,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentRef; } set { SetParent(value); } }
 		public Transform root { get { return parentRef == null ? this : parentRef.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
@@ -307,13 +277,6 @@ namespace UnityEngine
 		}
 
 		public int GetSiblingIndex() { return parentRef != null ? parentRef.children.IndexOf(this) : 0; }
-		public void SetSiblingIndex(int index)
-		{
-			if (parentRef == null)
-				return;
-			parentRef.children.Remove(this);
-			parentRef.children.Insert(Mathf.Clamp(index, 0, parentRef.children.Count), this);
-		}
 
 		public Transform Find(string n)
 		{
@@ -343,7 +306,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -351,13 +313,8 @@ namespace UnityEngine
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? rotation * translation : translation;
-		}
+		public void Translate(Vector3 translation) { position += rotation * translation; }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void LookAt(Transform target) { LookAt(target.position); }
 		public void LookAt(Vector3 worldPosition)
@@ -374,7 +331,6 @@ namespace UnityEngine
 			get { return localPosition; }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Vector2 sizeDelta;
 	}
 
 	// The engine's own bookkeeping: live objects, the lifecycle, Invoke, coroutines, destruction, scene loading.

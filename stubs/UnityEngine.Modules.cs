@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 	}
@@ -22,18 +21,16 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Host.Print("Warning: " + message); }
 		public static void LogError(object message) { Host.Print("Error: " + message); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
 		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string persistentDataPath { get; internal set; }
-		public static string loadedLevelName { get { return Host.ActiveScene; } }
 		public static void OpenURL(string url) { Host.Print("[Application] OpenURL " + url); }
 		public static void Quit()
 		{
@@ -45,14 +42,13 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1280; } }
 		public static int height { get { return 720; } }
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
+		public static int sleepTimeout;
 	}
 
 	public static class SystemInfo
@@ -92,8 +88,6 @@ namespace UnityEngine
 			Save();
 		}
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Prefs)); }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
 		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static string GetString(string key, string defaultValue = "")
@@ -121,16 +115,13 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, Backspace, LeftArrow, RightArrow, UpArrow, DownArrow }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { None, Escape }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
 	}
 
 	public static class Input
@@ -164,13 +155,11 @@ namespace UnityEngine
 			return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
 		}
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 	}
 
 	public class Renderer : Component
 	{
 		public Material material = new Material();
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public bool enabled = true;
 	}
 

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 		List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
 		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public int GetListenerCount() { return calls.Count; }
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToList())
@@ -87,14 +85,12 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		public float minValue = 0f, maxValue = 1f;
-		public bool wholeNumbers;
 		float current;
 		public float value
 		{
 			get { return current; }
-			set { current = Mathf.Clamp(wholeNumbers ? (float)Math.Round(value) : value, minValue, maxValue); }
+			set { current = Mathf.Clamp(value, minValue, maxValue); }
 		}
-		public float normalizedValue { get { return maxValue > minValue ? (current - minValue) / (maxValue - minValue) : 0f; } }
 	}
 
 	public class InputField : Selectable
@@ -135,11 +131,7 @@ namespace UnityEngine.EventSystems
 		public GameObject selectedObject;
 	}
 
-	public enum EventTriggerType
-	{
-		PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-		Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
-	}
+	public enum EventTriggerType { Select, Deselect, Submit }
 
 	public class EventTrigger : MonoBehaviour
 	{
@@ -147,7 +139,7 @@ namespace UnityEngine.EventSystems
 		[Serializable]
 		public class Entry
 		{
-			public EventTriggerType eventID = EventTriggerType.PointerClick;
+			public EventTriggerType eventID;
 			public TriggerEvent callback = new TriggerEvent();
 		}
 		public List<Entry> triggers = new List<Entry>();
@@ -167,14 +159,11 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; set; }
 		GameObject selected;
-		public GameObject firstSelectedGameObject;
 		public GameObject currentSelectedGameObject { get { return selected; } }
 
 		void OnEnable()
 		{
 			current = this;
-			if (selected == null && firstSelectedGameObject != null)
-				SetSelectedGameObject(firstSelectedGameObject);
 		}
 		void OnDisable() { if (current == this) current = null; }
 
@@ -187,20 +176,11 @@ namespace UnityEngine.EventSystems
 			selected = go;
 			EventTrigger.Execute(go, EventTriggerType.Select, data);
 		}
-
-		// Submit on the selected object, as a remote's OK button sends it.
-		public void Submit() { EventTrigger.Execute(selected, EventTriggerType.Submit, new BaseEventData { selectedObject = selected }); }
 	}
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Host.RequestScene(sceneName, null); }
@@ -210,6 +190,5 @@ namespace UnityEngine.SceneManagement
 			Host.RequestScene(sceneName, op);
 			return op;
 		}
-		public static Scene GetActiveScene() { return new Scene { name = Host.ActiveScene, buildIndex = Host.SceneIndex(Host.ActiveScene) }; }
 	}
 }
