@@ -13,8 +13,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; }
-
 		public static bool isSupported
 		{
 			get { return true; }
@@ -23,22 +21,11 @@ namespace UnityEngine.Advertisements
 		public static void Initialize(string gameId, bool testMode)
 		{
 			Debug.Log("[Ads] Initialize " + gameId + (testMode ? " (test mode)" : ""));
-			isInitialized = true;
-		}
-
-		public static bool IsReady()
-		{
-			return IsReady(null);
 		}
 
 		public static bool IsReady(string placementId)
 		{
 			return Application.internetReachability != NetworkReachability.NotReachable;
-		}
-
-		public static void Show()
-		{
-			Show(null, null);
 		}
 
 		public static void Show(string placementId)

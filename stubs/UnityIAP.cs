@@ -3,15 +3,14 @@
 // approves it, and a restore restores nothing.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { Consumable, NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+	public enum InitializationFailureReason { PurchasingUnavailable }
 
 	public interface IStoreListener
 	{
@@ -25,8 +24,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
-		void ConfirmPendingPurchase(Product product);
 	}
 
 	public interface IStoreExtension { }
@@ -54,13 +51,11 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public string storeSpecificId { get; private set; }
 		public ProductType type { get; private set; }
 
 		internal ProductDefinition(string id, ProductType type)
 		{
 			this.id = id;
-			storeSpecificId = id;
 			this.type = type;
 		}
 	}
@@ -68,9 +63,6 @@ namespace UnityEngine.Purchasing
 	public class ProductMetadata
 	{
 		public string localizedPriceString { get; internal set; }
-		public decimal localizedPrice { get; internal set; }
-		public string isoCurrencyCode { get; internal set; }
-		public string localizedTitle { get; internal set; }
 	}
 
 	public class Product
@@ -78,8 +70,6 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; internal set; }
 		public ProductMetadata metadata { get; internal set; }
 		public bool availableToPurchase { get; internal set; }
-		public bool hasReceipt { get; internal set; }
-		public string transactionID { get; internal set; }
 	}
 
 	public class ProductCollection
@@ -132,12 +122,10 @@ namespace UnityEngine.Purchasing
 		{
 			string price;
 			bool listed = StoreStandIn.Catalogue.TryGetValue(definition.id, out price);
-			decimal amount;
-			decimal.TryParse(new string((price ?? "").Where(c => char.IsDigit(c) || c == '.').ToArray()), NumberStyles.Number, CultureInfo.InvariantCulture, out amount);
 			return new Product
 			{
 				definition = definition,
-				metadata = new ProductMetadata { localizedPriceString = price ?? string.Empty, localizedPrice = amount, isoCurrencyCode = string.Empty, localizedTitle = definition.id },
+				metadata = new ProductMetadata { localizedPriceString = price ?? string.Empty },
 				availableToPurchase = listed
 			};
 		}
@@ -155,11 +143,6 @@ namespace UnityEngine.Purchasing
 			products = new ProductCollection { all = all };
 		}
 
-		public void InitiatePurchase(string productId)
-		{
-			InitiatePurchase(products.WithID(productId));
-		}
-
 		public void InitiatePurchase(Product product)
 		{
 			if (product == null || !product.availableToPurchase)
@@ -174,14 +157,7 @@ namespace UnityEngine.Purchasing
 				listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				return;
 			}
-			product.hasReceipt = true;
-			product.transactionID = Guid.NewGuid().ToString("N");
 			listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
-		}
-
-		public void ConfirmPendingPurchase(Product product)
-		{
-			Debug.Log("[IAP] Confirm " + product.definition.id);
 		}
 
 		public T GetExtension<T>() where T : IStoreExtension
