@@ -180,7 +180,7 @@ namespace UnityEngine
 		List<ClipEvent> clipEvents = new List<ClipEvent>();
 		[NonSerialized] Dictionary<string, int> parameters = new Dictionary<string, int>();
 		[NonSerialized] List<KeyValuePair<float, ClipEvent>> pending = new List<KeyValuePair<float, ClipEvent>>();
-		[NonSerialized] internal static List<Animator> live = new List<Animator>();
+		internal static List<Animator> live = new List<Animator>();
 
 		public void AddStateEvent(string parameter, int value, float clipLength, GameObject target, string method)
 		{
