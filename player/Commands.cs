@@ -58,7 +58,7 @@ public static class Commands
 				else
 				{
 					Say("tapped " + arg);
-					b.onClick.Invoke();
+					Host.Tap(b);
 					Host.Step(Frame);
 				}
 				break;

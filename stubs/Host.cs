@@ -168,6 +168,9 @@ namespace UnityEngine
 			Engine.Send("OnApplicationPause", false, new object[] { !on });
 		}
 
+		// A tap on a button, handed on as Unity's event system does: a handler's exception is logged, not thrown.
+		public static void Tap(UI.Button button) { Engine.Guard(button.onClick.Invoke, button.name + ".onClick"); }
+
 		// Input for the next frame.
 		public static void PressKey(KeyCode key) { nextKeys.Add(key); }
 		public static void AddTouch(Vector2 position, TouchPhase phase)

@@ -381,6 +381,19 @@ namespace UnityEngine
 			Host.Print("Error: " + message);
 		}
 
+		// Calls into the scripts as Unity's event system does: an exception is logged and the game goes on.
+		internal static void Guard(Action call, string where)
+		{
+			try
+			{
+				call();
+			}
+			catch (Exception e)
+			{
+				ReportError(e.GetType().Name + ": " + e.Message + " (" + where + ")\n" + e.StackTrace);
+			}
+		}
+
 		internal static MethodInfo FindMethod(Type type, string name)
 		{
 			MethodInfo m;
@@ -494,13 +507,13 @@ namespace UnityEngine
 			}
 			if (mb != null && mb.awoken)
 				Call(mb, "OnDestroy");
-			c.destroyed = true;
 			if (mb != null)
 			{
 				behaviours.Remove(mb);
 				invokes.RemoveAll(e => e.owner == (object)mb);
 				coroutines.RemoveAll(x => x.owner == (object)mb);
 			}
+			c.destroyed = true;
 		}
 
 		// Runs a coroutine to its next yield and notes what it waits for.

@@ -151,7 +151,7 @@ namespace UnityEngine.EventSystems
 			foreach (EventTrigger t in go.GetComponents<EventTrigger>())
 				foreach (Entry e in t.triggers.ToList())
 					if (e.eventID == type)
-						e.callback.Invoke(data);
+						Engine.Guard(() => e.callback.Invoke(data), t.GetType().Name + "." + type);
 		}
 	}
 

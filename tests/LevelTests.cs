@@ -283,6 +283,14 @@ public class LevelTests : GameTest
 		NoErrors();
 	}
 
+	// The results screen's times, kept as floats: seconds and hundredths.
+	[Fact]
+	public void TheTimeTextShowsSecondsAndHundredths()
+	{
+		Assert.Equal("17:03", GameUtils.getFormattedTimeFromSecond(17.03f));
+		Assert.Equal("13:90", GameUtils.getFormattedTimeFromSecond(13.9f));
+	}
+
 	[Fact]
 	public void AfterALevelShareRateNextAndAtTheLastLevelTheWorldSelection()
 	{
