@@ -191,7 +191,7 @@ public class PlayerPrefsPlus : MonoBehaviour
 			{
 				SetString(((EKeys)i).ToString(),"false");
 			}
-			else if(i==(int)EKeys.KEY_FIRSTTIME)
+			else if(i==(int)EKeys.KEY_FIRSTTIME || i==(int)EKeys.KEY_REFERRAL_CODE)
 			{
 				SetString(((EKeys)i).ToString(),string.Empty);
 			}
@@ -199,17 +199,9 @@ public class PlayerPrefsPlus : MonoBehaviour
 			{
 				SetString(((EKeys)i).ToString(),"true");
 			}
-			else if(i==(int)EKeys.KEY_POPUP_NEW2)
+			else if(i==(int)EKeys.KEY_POPUP_NEW2 || i==(int)EKeys.KEY_SHOW_ADS || i==(int)EKeys.KEY_SHOW_TUTORIAL)
 			{
 				SetString(((EKeys)i).ToString(),"true");
-			}
-			else if(i==(int)EKeys.KEY_SHOW_ADS || i==(int)EKeys.KEY_SHOW_TUTORIAL)
-			{
-				SetString(((EKeys)i).ToString(),"true");
-			}
-			else if(i==(int)EKeys.KEY_REFERRAL_CODE)
-			{
-				SetString(((EKeys)i).ToString(),string.Empty);
 			}
 			else
 			{
