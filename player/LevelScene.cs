@@ -36,7 +36,7 @@ public static class LevelScene
 		vehicle.fuelConsumption = 20f + 2f * carId;
 		Build.Set(vehicle, "speed", 10f);
 		Build.Set(vehicle, "steerSpeed", 4f);
-		Build.Set(vehicle, "animatorRef", Build.Animator(car));
+		Build.Set(vehicle, "animatorRef", car.AddComponent<Animator>());
 		Build.Trigger(car, new Vector3(2f, 1f, 4f));
 		Build.Obj("Body", car.transform);
 		Sensor<SensorLeftTrigger>("SensorLeft", car, -1.2f);
@@ -64,7 +64,7 @@ public static class LevelScene
 	// A popup whose animator's "popstate" show and hide clips end in PopShowDone and PopHideDone.
 	static Animator PopState(GameObject popup)
 	{
-		Animator animator = Build.Animator(popup);
+		Animator animator = popup.AddComponent<Animator>();
 		animator.AddStateEvent("popstate", (int)EPopupState.POPUP_STATE_SHOW, ClipLength, popup, "PopShowDone");
 		animator.AddStateEvent("popstate", (int)EPopupState.POPUP_STATE_HIDE, ClipLength, popup, "PopHideDone");
 		return animator;
@@ -125,7 +125,7 @@ public static class LevelScene
 		run.points = new[] { robber.transform.position, new Vector3(-7f, 0f, 0f) };
 		run.duration = 1.5f;
 		run.AddEvent(1f, robber, "RobberReachedVehicle");
-		Build.Set(robberController, "robberAnimatorRef", Build.Animator(robber));
+		Build.Set(robberController, "robberAnimatorRef", robber.AddComponent<Animator>());
 		Build.Set(robberController, "robberPathAnimtor", run);
 
 		Build.Obj("StartPos", null, "StartPos").transform.position = new Vector3(-6f, 0f, 0f);
@@ -152,7 +152,7 @@ public static class LevelScene
 		policeSiren.loop = policeSiren.playOnAwake = true;
 		police.AddComponent<PoliceSound>();
 		GameObject door = Place("HideOutDoor", road, "HideOutDoor", 0f, 150f, new Vector3(3f, 3f, 1f));
-		Animator doorAnimator = Build.Animator(door);
+		Animator doorAnimator = door.AddComponent<Animator>();
 		doorAnimator.AddStateEvent("Close", 1, ClipLength, door, "DoorCloseDone");
 		Build.Set(door.AddComponent<HideOutDoorController>(), "animatorRef", doorAnimator);
 		Place("HideOut", road, "HideOut", 0f, 158f, new Vector3(3f, 3f, 2f));
@@ -169,7 +169,7 @@ public static class LevelScene
 		Text counter = Build.Text("TextCounter", main.transform);
 		Text levelText = Build.Text("TextLevel", main.transform);
 		GameObject objectives = Build.UI("Objectives", main.transform);
-		Animator objectivesAnimator = Build.Animator(objectives);
+		Animator objectivesAnimator = objectives.AddComponent<Animator>();
 		objectivesAnimator.AddStateEvent("Show", 1, ClipLength, objectives, "ShowDone");
 		objectivesAnimator.AddStateEvent("Hide", 1, ClipLength, objectives, "HideDone");
 		ObjectivesShowController objectivesController = objectives.AddComponent<ObjectivesShowController>();
@@ -182,7 +182,7 @@ public static class LevelScene
 			Build.Image("StrikeTime", objectives.transform, strike).gameObject, Build.Image("StrikeStar", objectives.transform, strike).gameObject });
 		GameObject fuelEffect = Build.UI("FuelEffect", main.transform);
 		FuelEffectController fuelEffectController = fuelEffect.AddComponent<FuelEffectController>();
-		Build.Set(fuelEffectController, "fuelAnimatorRef", Build.Animator(fuelEffect));
+		Build.Set(fuelEffectController, "fuelAnimatorRef", fuelEffect.AddComponent<Animator>());
 
 		// Untagged: Fader's fade runs in scaled time, which the tutorial stops.
 		GameObject tutorial = Build.UI("CanvasTutorial", null);
@@ -223,7 +223,7 @@ public static class LevelScene
 		complete.SetActive(false);
 		Build.Set(stats, "levelcompleteImage", complete);
 		GameObject stars = Build.UI("Stars", results.transform);
-		Build.Set(stars.AddComponent<StarController>(), "animRef", Build.Animator(stars));
+		Build.Set(stars.AddComponent<StarController>(), "animRef", stars.AddComponent<Animator>());
 		results.GetComponent<Animator>().AddStateEvent("popstate", (int)EPopupState.POPUP_STATE_SHOW, ClipLength, stars, "SetShowStar");
 		Sprite star = Build.Sprite("Star"), tick = Build.Sprite("Tick"), cross = Build.Sprite("Cross");
 		Image[] starImages = new Image[3];
@@ -235,7 +235,7 @@ public static class LevelScene
 			foreach (Image mark in new[] { rows[i].tick, rows[i].cross })
 			{
 				mark.gameObject.SetActive(false);
-				Build.Animator(mark.gameObject).AddActivationEvent(ClipLength, results, "Tick" + (i + 1) + "AnimDone");
+				mark.gameObject.AddComponent<Animator>().AddActivationEvent(ClipLength, results, "Tick" + (i + 1) + "AnimDone");
 			}
 		}
 		rows[1].timeTaken = Build.Text("TextTimeTaken", results.transform);

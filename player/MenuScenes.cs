@@ -38,7 +38,7 @@ public static class MenuScenes
 	// A panel that an animator slides in and out; the hide clip ends in the script's method.
 	static Animator Scroll(GameObject scroll, string hideDone)
 	{
-		Animator animator = Build.Animator(scroll);
+		Animator animator = scroll.AddComponent<Animator>();
 		animator.AddStateEvent("hide", 1, 0.5f, scroll, hideDone);
 		return animator;
 	}

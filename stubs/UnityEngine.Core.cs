@@ -381,6 +381,11 @@ namespace UnityEngine
 			Host.Print("Error: " + message);
 		}
 
+		internal static void ReportError(Exception e, string where)
+		{
+			ReportError(e.GetType().Name + ": " + e.Message + " (" + where + ")\n" + e.StackTrace);
+		}
+
 		// Calls into the scripts as Unity's event system does: an exception is logged and the game goes on.
 		internal static void Guard(Action call, string where)
 		{
@@ -390,7 +395,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				ReportError(e.GetType().Name + ": " + e.Message + " (" + where + ")\n" + e.StackTrace);
+				ReportError(e, where);
 			}
 		}
 
@@ -427,8 +432,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Exception inner = e.InnerException ?? e;
-				ReportError(inner.GetType().Name + ": " + inner.Message + " (" + target.GetType().Name + "." + name + ")\n" + inner.StackTrace);
+				ReportError(e.InnerException ?? e, target.GetType().Name + "." + name);
 			}
 			return true;
 		}
@@ -505,12 +509,12 @@ namespace UnityEngine
 				if (mb != null)
 					Call(mb, "OnDisable");
 			}
-			if (mb != null && mb.awoken)
-				Call(mb, "OnDestroy");
 			if (mb != null)
 			{
+				if (mb.awoken)
+					Call(mb, "OnDestroy");
 				behaviours.Remove(mb);
-				invokes.RemoveAll(e => e.owner == (object)mb);
+				mb.CancelInvoke();
 				coroutines.RemoveAll(x => x.owner == (object)mb);
 			}
 			c.destroyed = true;
@@ -526,7 +530,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				ReportError(e.GetType().Name + ": " + e.Message + " (coroutine of " + c.owner.GetType().Name + ")\n" + e.StackTrace);
+				ReportError(e, "coroutine of " + c.owner.GetType().Name);
 				more = false;
 			}
 			if (!more)
