@@ -143,6 +143,7 @@ public class CarSelection : MonoBehaviour
         {
             if (i == _index)
             {
+                vehicleList[i].DOKill(false);
                 vehicleList[i].DOScale(1.5f,0.2f).SetEase(Ease.InOutSine);
                 vehicleList[i].DORotate(new Vector3(0f, 360f, 0f), 5, RotateMode.LocalAxisAdd).SetLoops(-1).SetEase(Ease.Linear);
                 vehicleList[i].DOMoveZ(10f, 0.2f).SetEase(Ease.InOutSine);

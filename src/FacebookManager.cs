@@ -60,15 +60,15 @@ public class FacebookManager : MonoBehaviour
 		FB.GetAppLink(DealWithApplink);
 		if (FB.IsLoggedIn) {
 			Debug.Log ("FB Logged In");
-			if(bInitLater) {
-				bInitLater = false;
-				ShareOnFB();
-			}
 		}
 		else {
 			Debug.Log ("FB not Logged In");
 		}
 		IsFBLoggedIn = FB.IsLoggedIn;
+		if(bInitLater) {
+			bInitLater = false;
+			ShareOnFB();
+		}
 	}
 
 	#region Share Function
@@ -108,8 +108,8 @@ public class FacebookManager : MonoBehaviour
 			Debug.Log (result.Error);
 		}
 		else {
-			//Init Sucess		
-			if(FB.IsInitialized)
+			//Login Sucess		
+			if(FB.IsLoggedIn)
 			{
 				Debug.Log("FB FeedShare0");
 				IsFBLoggedIn = true;
@@ -166,6 +166,12 @@ public class FacebookManager : MonoBehaviour
 	#region Invite
 	public void InviteOnFB()
 	{
+		if (string.IsNullOrEmpty (AppLinkURL)) {
+			//No App Link yet...Init FB Once Again, which asks for it
+			Debug.Log ("No App Link for Invite!!!");
+			Initialize ();
+			return;
+		}
 		FB.Mobile.AppInvite (new System.Uri (AppLinkURL), null, InviteCallBack);
 	}
 

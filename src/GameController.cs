@@ -984,7 +984,7 @@ public class GameController : MonoBehaviour {
 	
 	public void PauseClicked()
 	{
-		if(GameManager.Instance.GameState != EGameState.GAME_STATE_GAMEPAUSED)
+		if(GameManager.Instance.GameState <= EGameState.GAME_STATE_VEHICLE_MOVE)
 		{
 			if(PlayerPrefsPlus.Instance.GetBool(EKeys.KEY_SFX.ToString()))
 			{

@@ -18,7 +18,7 @@ public class GameUtils {
 		if (ts.Minutes > 0) {
 			displayStr = strMinutes + ":" + strSeconds + ":" + strMillSecond.Substring(0, 2);
 		}
-		else if (ts.Seconds > 0) {
+		else {
 			displayStr = strSeconds + ":" + strMillSecond.Substring(0, 2);
 		}
 

@@ -53,10 +53,10 @@ public class HUDFps : MonoBehaviour
     void Update()
     { 
         // Decrement Left time.
-        timeleft -= Time.deltaTime;
+        timeleft -= Time.unscaledDeltaTime;
 
         //Accumlates Time
-        accum += Time.timeScale / Time.deltaTime;
+        accum += 1.0f / Time.unscaledDeltaTime;
 
         ++frames;
 

@@ -152,6 +152,7 @@ public class LevelBase
         StarTaken = false;
         TimeTakenToComplete = 0f;
         LevelCompleted = false;
+        IsLevelCompletedInTime = false;
         StarAchievedCount = 0;
     }
 }

@@ -132,7 +132,7 @@ public class LevelManager : MonoBehaviour
                 NextWorldId = nextWorld;
                 WorldBase nextWorldData = GetWorldInfo(NextWorldId);
 
-                if(nextWorldData.IsAvailable)
+                if(nextWorldData.IsAvailable && NextWorldId != SelectedWorldId)
                 {
                     if(nextWorldData.IsLocked)
                     {

@@ -28,6 +28,7 @@ public class WorldEventsObserver : MonoBehaviour
 	{
 		if(worldName!=null )
 		{
+			worldName.DOKill(false);
 			worldName.DOScale(new Vector3(1.1F,1.1F,1.1F), 0.5F).SetEase(Ease.InOutSine).SetLoops(-1,LoopType.Yoyo);
 		}
 	}
@@ -35,6 +36,7 @@ public class WorldEventsObserver : MonoBehaviour
 	{
 		if(worldName!=null)
 		{
+			worldName.DOKill(false);
 			worldName.DOScale(new Vector3(0.9f,0.9f,0.9f), 0.5F).SetEase(Ease.InOutSine).SetLoops(0,LoopType.Yoyo);
 		}
 	}

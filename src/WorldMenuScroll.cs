@@ -75,14 +75,14 @@ public class WorldMenuScroll : MonoBehaviour
 		// We must transform it to anchored coordinates which are defined
 		// in the Content's rect.
 		Canvas.ForceUpdateCanvases();
-		scrollTransformRef.anchoredPosition = (Vector2)scrollRectRef.transform.InverseTransformPoint(scrollTransformRef.position) - (Vector2)scrollRectRef.transform.InverseTransformPoint(target.position);
+		scrollContentRef.anchoredPosition = (Vector2)scrollRectRef.transform.InverseTransformPoint(scrollContentRef.position) - (Vector2)scrollRectRef.transform.InverseTransformPoint(target.position);
 
 	}
 	
 	public void MoveToItem( RectTransform target)
 	{
-		Vector2 targetPosition = (Vector2)scrollRectRef.transform.InverseTransformPoint(scrollTransformRef.position) - (Vector2)scrollRectRef.transform.InverseTransformPoint(target.position);
+		Vector2 targetPosition = (Vector2)scrollRectRef.transform.InverseTransformPoint(scrollContentRef.position) - (Vector2)scrollRectRef.transform.InverseTransformPoint(target.position);
 
-		scrollTransformRef.DOLocalMove((Vector3)targetPosition,0.5f);
+		scrollContentRef.DOAnchorPos(targetPosition,0.5f);
 	}
 }

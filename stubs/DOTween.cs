@@ -327,10 +327,10 @@ namespace DG.Tweening
 			});
 		}
 
-		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+		public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
 		{
-			Vector3 from = Vector3.zero;
-			return new Tweener(target, duration, () => from = target.localPosition, t => target.localPosition = from + (endValue - from) * t);
+			Vector2 from = Vector2.zero;
+			return new Tweener(target, duration, () => from = target.anchoredPosition, t => target.anchoredPosition = from + (endValue - from) * t);
 		}
 
 		public static Tweener DOFade(this Graphic target, float endValue, float duration)

@@ -237,8 +237,11 @@ public class LevelTests : GameTest
 
 		Do("tap ButtonRetry", "wait 5", "net off");
 		Until(EGameState.GAME_STATE_GAMEPLAY);
-		s = Do(HoldLeft, "wait 4", "show");
+		Do(HoldLeft);
+		Until(EGameState.GAME_STATE_CRASHED);
+		s = Do("key escape", "wait 1.5", "show");
 		Assert.DoesNotContain("ButtonWatchVideo", s);
+		Assert.DoesNotContain("ButtonResume", s);
 		Assert.Contains("text TextCrashed: Crashed!", s);
 		NoErrors();
 	}

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -140,6 +141,12 @@ public class MenuTests : GameTest
 		Assert.Contains("Success on Invite", invited);
 		Assert.Contains("Success on SharewithUsers", Do("tap ButtonFacebookRequest"));
 		NoErrors();
+
+		Start();
+		Do("net off", "wait 3", "net on", "tap ButtonInviteFriends");
+		Assert.DoesNotContain("AppInvite", Do("tap ButtonFacebookInvite"));
+		Assert.Contains("[Facebook] AppInvite https://fb.me/app-link", Do("tap ButtonFacebookInvite"));
+		NoErrors();
 	}
 
 	[Fact]
@@ -183,14 +190,16 @@ public class MenuTests : GameTest
 		Assert.Equal(1, Count(shown, "button ButtonWorld(Clone) (not interactable)"));
 		Assert.False(Assets.Worlds.WorldList[1].IsLocked);
 
+		Transform scroll = GameObject.Find("ScrollWorlds").transform, content = scroll.GetComponent<UnityEngine.UI.ScrollRect>().content;
+		Do("select ButtonWorld(Clone)#2");
+		Assert.Equal(-400f, content.localPosition.x, 1);
 		Transform name = GameObject.Find("ButtonWorld(Clone)").transform.Find("TextWorldName");
 		Do("select ButtonWorld(Clone)", "wait 0.25");
 		Assert.True(name.localScale.x > 1.01f);
-		Do("select ButtonStore");
+		Do("select ButtonStore", "wait 0.3");
 		Assert.Equal(1f, name.localScale.x);
-		Transform scroll = GameObject.Find("ScrollWorlds").transform;
-		Do("select ButtonWorld(Clone)#2", "wait 0.6");
-		Assert.Equal(-400f, scroll.localPosition.x, 1);
+		Assert.Equal(0f, content.localPosition.x, 1);
+		Assert.Equal(0f, scroll.localPosition.x);
 
 		Assert.Contains("[Scene] LevelSelection", Do("tap ButtonWorld(Clone)#2", "wait 1.5"));
 		Assert.Equal(1, LevelManager.Instance.SelectedWorldId);
@@ -231,7 +240,9 @@ public class MenuTests : GameTest
 	{
 		Menu();
 		SetKey(EKeys.KEY_TOTAL_GEMS, 30);
-		string shown = Do("tap ButtonCarSelection", "wait 1.5", "swipe left", "show");
+		Do("tap ButtonCarSelection", "wait 1.5", "swipe right", "swipe right", "wait 0.3");
+		Assert.Equal(1, GameObject.Find("Car0(Clone)").transform.DOKill());
+		string shown = Do("swipe left", "show");
 		Assert.Contains("text TextCarName: City Hatch", shown);
 		Assert.Contains("text TextCarGemPrice: 20", shown);
 		shown = Do("tap ButtonGem", "show");

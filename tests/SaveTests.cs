@@ -88,6 +88,14 @@ public class SaveTests : GameTest
 		Assert.Equal(0, levels.NextLevelId);
 		Assert.False(levels.GetWorldInfo(1).IsLocked);
 		Assert.False(LevelLocked(15));
+
+		levels.GetWorldInfo(2).IsAvailable = true;
+		levels.GetWorldInfo(2).IsLocked = false;
+		levels.SelectedWorldId = 2;
+		levels.UnlockNextLevel();
+		Assert.Equal(2, levels.NextWorldId);
+		Assert.Equal(14, levels.NextLevelId);
+		Assert.True(LevelLocked(30));
 		NoErrors();
 	}
 }
